@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Selectgranny : MonoBehaviour {
+
+	public static int selectedg = 0;
+}
