@@ -4,7 +4,6 @@ using OnePF;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Advertisements;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
 
@@ -21,8 +20,8 @@ public class Scene {
 		return g;
 	}
 
-	static GameObject Hidden (string name) {
-		GameObject g = Make (name);
+	static GameObject Hidden (string name, float z = 0) {
+		GameObject g = Make (name, 0, z);
 		g.SetActive (false);
 		return g;
 	}
@@ -64,8 +63,7 @@ public class Scene {
 		enemy.player = player;
 		enemy.invstgat = Make ("invstgat").AddComponent<AudioSource> ();
 		enemy.ghostcry = Make ("ghostcry").AddComponent<AudioSource> ();
-		enemy.obj = Hidden ("obj");
-		enemy.obj.transform.position = new Vector3 (0, 0, 7);
+		enemy.obj = Hidden ("obj", 7);
 		enemy.obj2 = Make ("obj2", 0, 5);
 		enemy.fail = Hidden ("fail");
 		enemy.watchvideo = Hidden ("watchvideo");
@@ -99,9 +97,9 @@ static class Program {
 		Engine.Frame (0.1f);
 	}
 
-	static void Show (string what, object value) => Console.WriteLine ("   " + what + ": " + value);
+	static void Show (string what, params object[] values) => Console.WriteLine ("   " + what + ": " + string.Join (", ", values));
 
-	static void Enemy () => Show ("enemy", s.enemy.state + " at " + s.enemy.transform.position);
+	static void Enemy () => Show ("enemy state, position", s.enemy.state, s.enemy.transform.position);
 
 	static void Main () {
 		Job ("J1 skin 2", 2);
@@ -116,13 +114,13 @@ static class Program {
 		Job ("J3 pause / resume, J4 hint, J5 restart / main menu");
 		Transform panel = GameObject.Find ("pausepanel").transform;
 		s.screen.pause ();
-		Show ("paused: time scale, panel scale", Time.timeScale + ", " + panel.localScale);
+		Show ("paused: time scale, panel scale", Time.timeScale, panel.localScale);
 		s.screen.resume ();
-		Show ("resumed: time scale, panel scale", Time.timeScale + ", " + panel.localScale);
+		Show ("resumed", Time.timeScale, panel.localScale);
 		s.screen.hint ();
 		Show ("hint: time scale", Time.timeScale);
 		s.screen.hintback ();
-		Show ("hint back: time scale", Time.timeScale);
+		Show ("hint back", Time.timeScale);
 		s.screen.restart ();
 		s.screen.main ();
 
@@ -133,22 +131,18 @@ static class Program {
 
 		Job ("J7 sight and catch, J11 watch video");
 		s.player.transform.position = new Vector3 (0, 0, 4);
-		Engine.Frame (0.1f);
-		Enemy ();
 		Engine.Run (2);
 		Show ("fail shown", s.enemy.fail.activeSelf);
 		Engine.Run (6);
-		Show ("player at, active", s.player.transform.position + ", " + s.player.activeSelf);
-		Show ("watchvideo shown", s.enemy.watchvideo.activeSelf);
-		Enemy ();
+		Show ("player position, active; watchvideo shown", s.player.transform.position, s.player.activeSelf, s.enemy.watchvideo.activeSelf);
 		Advertisement.filled.Add ("rewardedVideo");
 		s.enemy.Watchvideo ();
-		Show ("after the video: player active, fail shown", s.player.activeSelf + ", " + s.enemy.fail.activeSelf);
+		Show ("after the video: player active, fail shown", s.player.activeSelf, s.enemy.fail.activeSelf);
 		Enemy ();
 
 		Job ("J11 watch video with no ad ready");
 		s.enemy.Watchvideo ();
-		Show ("videonot shown, scene loaded", s.enemy.videonot.activeSelf + ", " + SceneManager.lastLoaded);
+		Show ("videonot shown", s.enemy.videonot.activeSelf);
 
 		Job ("J8 distraction, J9 investigate");
 		s.enemy.obj.SetActive (true);
@@ -166,9 +160,9 @@ static class Program {
 		Engine.Frame (0.1f);
 		Show ("light button on", GameObject.Find ("light").GetComponent<Button> ().enabled);
 		s.enemy.Light ();
-		Show ("blind, lightimg on", s.enemy.GetComponent<Animator> ().GetBool ("blind") + ", " + GameObject.Find ("lightimg").GetComponent<Image> ().enabled);
+		Show ("blind, lightimg on", s.enemy.GetComponent<Animator> ().GetBool ("blind"), GameObject.Find ("lightimg").GetComponent<Image> ().enabled);
 		Engine.Run (62.5f);
-		Show ("blind after 62.5 s, target", s.enemy.GetComponent<Animator> ().GetBool ("blind") + ", " + s.enemy.target.name);
+		Show ("62.5 s later: blind, target", s.enemy.GetComponent<Animator> ().GetBool ("blind"), s.enemy.target.name);
 
 		Job ("J12 store set-up, J13 buying (the store answers unpaid), J14 shop buttons");
 		s.store.PurchaseCall (InAppBtn.SKU_100_COINS);
@@ -176,7 +170,7 @@ static class Program {
 		s.Tap (2);
 		s.shop[2].gameObject.SendMessage ("Clicked");
 		s.shop[5].gameObject.SendMessage ("Clicked");
-		Show ("coins, premium, RemoveAds", PlayerPrefs.GetInt ("Coins") + ", " + PlayerPrefs.GetInt ("PremiumPack") + ", " + PlayerPrefs.GetInt ("RemoveAds"));
+		Show ("coins, premium, RemoveAds", PlayerPrefs.GetInt ("Coins"), PlayerPrefs.GetInt ("PremiumPack"), PlayerPrefs.GetInt ("RemoveAds"));
 
 		Job ("J15 interstitials");
 		GameObject.Find ("AppLovin").SendMessage ("onAppLovinEventReceived", "HIDDENINTER");

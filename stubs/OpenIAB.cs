@@ -55,7 +55,7 @@ namespace OnePF
 			owned.Clear ();
 		}
 
-		public static void mapSku (string sku, string storeName, string storeSku) => skuMap[storeName + "/" + sku] = storeSku;
+		public static void mapSku (string sku, string storeName, string storeSku) => skuMap[sku] = storeSku;
 
 		public static void init (Options options) {
 			if (Array.Exists (options.availableStoreNames, s => Array.IndexOf (deviceStores, s) >= 0)) OpenIABEventManager.billingSupportedEvent?.Invoke ();

@@ -228,10 +228,7 @@ namespace UnityEngine
 		public Bounds (Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 		public Vector3 min => center - size / 2;
 		public Vector3 max => center + size / 2;
-		public bool Contains (Vector3 p) {
-			Vector3 lo = min, hi = max;
-			return Enumerable.Range (0, 3).All (i => p[i] >= lo[i] && p[i] <= hi[i]);
-		}
+		public bool Contains (Vector3 p) => Math.Abs (p.x - center.x) <= size.x / 2 && Math.Abs (p.y - center.y) <= size.y / 2 && Math.Abs (p.z - center.z) <= size.z / 2;
 	}
 
 	public class Camera : Behaviour {
@@ -320,7 +317,7 @@ namespace UnityEngine.UI
 namespace UnityEngine.AI
 {
 	public class NavMeshAgent : Behaviour {
-		public float speed = 3.5f;
+		public float speed;
 		public bool updatePosition, updateRotation;
 		Vector3? destination;
 		// No path finding: straight to the destination at the agent's speed.
