@@ -120,12 +120,10 @@ static class Program {
 		s.screen.hint ();
 		Show ("hint: time scale", Time.timeScale);
 		s.screen.hintback ();
-		Show ("hint back", Time.timeScale);
 		s.screen.restart ();
 		s.screen.main ();
 
 		Job ("J6 patrol");
-		Enemy ();
 		Engine.Run (10);
 		Enemy ();
 
@@ -146,9 +144,7 @@ static class Program {
 
 		Job ("J8 distraction, J9 investigate");
 		s.enemy.obj.SetActive (true);
-		Engine.Run (1);
-		Enemy ();
-		Engine.Run (3);
+		Engine.Run (4);
 		Show ("obj active", s.enemy.obj.activeSelf);
 		Enemy ();
 		Engine.Run (3);

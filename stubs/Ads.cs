@@ -18,9 +18,9 @@ namespace UnityEngine.Advertisements
 
 public static class AppLovin {
 	static bool initialized;
-	static string listener, sdkKey;
+	static string listener;
 	public static void InitializeSdk () => initialized = true;
-	public static void SetSdkKey (string key) => sdkKey = key;
+	public static void SetSdkKey (string key) { }
 	public static void SetUnityAdListener (string gameObjectName) => listener = gameObjectName;
 	// The SDK messages its listener object by name when the interstitial has loaded.
 	public static void PreloadInterstitial () {

@@ -45,7 +45,6 @@ namespace OnePF
 		public static string[] deviceStores;
 		public static bool pays;
 		public static List<Purchase> owned = new List<Purchase> ();
-		public static Dictionary<string, string> skuMap = new Dictionary<string, string> ();
 
 		static OpenIAB () => Reset ();
 
@@ -55,7 +54,7 @@ namespace OnePF
 			owned.Clear ();
 		}
 
-		public static void mapSku (string sku, string storeName, string storeSku) => skuMap[sku] = storeSku;
+		public static void mapSku (string sku, string storeName, string storeSku) { }
 
 		public static void init (Options options) {
 			if (Array.Exists (options.availableStoreNames, s => Array.IndexOf (deviceStores, s) >= 0)) OpenIABEventManager.billingSupportedEvent?.Invoke ();

@@ -160,7 +160,7 @@ namespace UnityEngine
 	}
 
 	public struct Color {
-		public float r, g, b, a;
+		public float g, a;
 		public static Color green => new Color { g = 1, a = 1 };
 	}
 

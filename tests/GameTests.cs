@@ -79,6 +79,10 @@ public class GameTests {
 
 	[Fact]
 	public void EnemySeesChasesAndCatchesThePlayer () {
+		new GameObject ("wall").AddComponent<Collider> ().transform.position = new Vector3 (0, 0, 5);
+		s.player.transform.position = new Vector3 (0, 0, 8);
+		Engine.Frame (0.1f);
+		Assert.Equal (Camerasight.State.PATROL, s.enemy.state);
 		Catch ();
 		Assert.Equal (Camerasight.State.CHASE, s.enemy.state);
 		Engine.Run (2);
@@ -134,9 +138,10 @@ public class GameTests {
 	[Fact]
 	public void WatchingAVideoBringsThePlayerBack () {
 		Catch ();
-		Engine.Run (8);
+		Engine.Run (5);
 		Advertisement.filled.Add ("rewardedVideo");
 		s.enemy.Watchvideo ();
+		Engine.Run (5);
 		Assert.Equal (new[] { "rewardedVideo" }, Advertisement.shown);
 		Assert.True (s.player.activeSelf);
 		Assert.False (s.enemy.watchvideo.activeSelf || s.enemy.fail.activeSelf || Anim.GetBool ("hit"));
@@ -195,6 +200,7 @@ public class GameTests {
 		Assert.Equal (1, Logged ("consumePurchaseFailedEvent"));
 	}
 
+	// Leaves the shared click unheld, as it found it.
 	[Fact]
 	public void ShopItemBuysOnceUntilClickedAgain () {
 		OpenIAB.pays = true;
@@ -204,16 +210,9 @@ public class GameTests {
 		Assert.Equal ((1, 1, 0), (Logged ("purchaseSucceededEvent"), Pref ("PremiumPack"), Pref ("RemoveAds")));
 		s.shop[2].gameObject.SendMessage ("Clicked");
 		Assert.Equal (2, Logged ("purchaseSucceededEvent"));
-	}
-
-	// Each leaves the shared click unheld, as it found it.
-	[Fact]
-	public void OnlyThePremiumAndProItemsBuy () {
-		OpenIAB.pays = true;
-		Engine.Frame (0.1f);
 		s.Tap (3);
 		s.shop[3].gameObject.SendMessage ("Clicked");
-		Assert.Equal (0, Logged ("purchaseSucceededEvent"));
+		Assert.Equal (2, Logged ("purchaseSucceededEvent"));
 		s.Tap (5);
 		Assert.Equal (1, Pref ("RemoveAds"));
 		s.shop[0].gameObject.SendMessage ("Clicked");

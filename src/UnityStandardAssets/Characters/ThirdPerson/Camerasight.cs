@@ -131,8 +131,9 @@ public class Camerasight : MonoBehaviour
 
 					if (Vector3.Distance (transform.position, target.transform.position) <= 5) {
 						target.transform.LookAt (obj2.transform);
+						if (!GetComponent<Animator> ().GetBool ("hit"))
+							StartCoroutine(wait2 ());
 						GetComponent<Animator> ().SetBool ("hit", true);
-						StartCoroutine(wait2 ());
 					}
 				}
 
@@ -253,17 +254,17 @@ public class Camerasight : MonoBehaviour
 			Debug.DrawRay (mycam.transform.position, (transform.forward + transform.right).normalized * 10, Color.green);
 			Debug.DrawRay (mycam.transform.position, (transform.forward - transform.right).normalized * 10, Color.green);
 			RaycastHit hit;
-			if (Physics.Raycast(mycam.transform.position, transform.forward, out hit, 10))
+			if (Physics.Raycast(mycam.transform.position, transform.forward, out hit, 10) && hit.collider == playercol)
 			{
 				state = State.CHASE;
 				target = player;
 			}
-			if (Physics.Raycast(mycam.transform.position, (transform.forward + transform.right).normalized, out hit, 10))
+			if (Physics.Raycast(mycam.transform.position, (transform.forward + transform.right).normalized, out hit, 10) && hit.collider == playercol)
 			{
 				state = State.CHASE;
 				target = player;
 			}
-			if (Physics.Raycast(mycam.transform.position, (transform.forward - transform.right).normalized, out hit, 10))
+			if (Physics.Raycast(mycam.transform.position, (transform.forward - transform.right).normalized, out hit, 10) && hit.collider == playercol)
 			{
 				state = State.CHASE;
 				target = player;
