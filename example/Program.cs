@@ -102,16 +102,16 @@ static class Program {
 	static void Enemy () => Show ("enemy state, position", s.enemy.state, s.enemy.transform.position);
 
 	static void Main () {
-		Job ("J1 skin 2", 2);
+		Job ("skin 2", 2);
 		Show ("g1 material", s.screen.g1.GetComponent<SkinnedMeshRenderer> ().material.name);
 
-		Job ("J2 intro camera");
+		Job ("intro camera");
 		Engine.Run (6.5f);
 		Show ("startcam at 6.5 s", s.screen.startcam.activeSelf);
 		Engine.Run (1);
 		Show ("startcam at 7.5 s", s.screen.startcam.activeSelf);
 
-		Job ("J3 pause / resume, J4 hint, J5 restart / main menu");
+		Job ("pause / resume, hint, restart / main menu");
 		Transform panel = GameObject.Find ("pausepanel").transform;
 		s.screen.pause ();
 		Show ("paused: time scale, panel scale", Time.timeScale, panel.localScale);
@@ -123,11 +123,11 @@ static class Program {
 		s.screen.restart ();
 		s.screen.main ();
 
-		Job ("J6 patrol");
+		Job ("patrol");
 		Engine.Run (10);
 		Enemy ();
 
-		Job ("J7 sight and catch, J11 watch video");
+		Job ("sight and catch, watch video");
 		s.player.transform.position = new Vector3 (0, 0, 4);
 		Engine.Run (2);
 		Show ("fail shown", s.enemy.fail.activeSelf);
@@ -138,11 +138,11 @@ static class Program {
 		Show ("after the video: player active, fail shown", s.player.activeSelf, s.enemy.fail.activeSelf);
 		Enemy ();
 
-		Job ("J11 watch video with no ad ready");
+		Job ("watch video with no ad ready");
 		s.enemy.Watchvideo ();
 		Show ("videonot shown", s.enemy.videonot.activeSelf);
 
-		Job ("J8 distraction, J9 investigate");
+		Job ("distraction, investigate");
 		s.enemy.obj.SetActive (true);
 		Engine.Run (4);
 		Show ("obj active", s.enemy.obj.activeSelf);
@@ -151,7 +151,7 @@ static class Program {
 		Enemy ();
 		Show ("invstgat played", s.enemy.invstgat.isPlaying);
 
-		Job ("J10 torch");
+		Job ("torch");
 		s.player.transform.position = new Vector3 (6, 0, 0);
 		Engine.Frame (0.1f);
 		Show ("light button on", GameObject.Find ("light").GetComponent<Button> ().enabled);
@@ -160,7 +160,7 @@ static class Program {
 		Engine.Run (62.5f);
 		Show ("62.5 s later: blind, target", s.enemy.GetComponent<Animator> ().GetBool ("blind"), s.enemy.target.name);
 
-		Job ("J12 store set-up, J13 buying (the store answers unpaid), J14 shop buttons");
+		Job ("store set-up, buying (the store answers unpaid), shop buttons");
 		s.store.PurchaseCall (InAppBtn.SKU_100_COINS);
 		s.Tap (2);
 		s.Tap (2);
@@ -168,7 +168,7 @@ static class Program {
 		s.shop[5].gameObject.SendMessage ("Clicked");
 		Show ("coins, premium, RemoveAds", PlayerPrefs.GetInt ("Coins"), PlayerPrefs.GetInt ("PremiumPack"), PlayerPrefs.GetInt ("RemoveAds"));
 
-		Job ("J15 interstitials");
+		Job ("interstitials");
 		GameObject.Find ("AppLovin").SendMessage ("onAppLovinEventReceived", "HIDDENINTER");
 	}
 }
