@@ -110,20 +110,20 @@ public class InAppBtn : MonoBehaviour {
 
 			Purchase c1 = inventory.GetPurchase(SKU_100_COINS);
 			if (c1 != null) {
-				OpenIAB.consumeProduct(inventory.GetPurchase(SKU_100_COINS));
+				OpenIAB.consumeProduct(c1);
 			}
 
 			Purchase c2 = inventory.GetPurchase(SKU_150_COINS);
 			if (c2 != null) {
-				OpenIAB.consumeProduct(inventory.GetPurchase(SKU_150_COINS));
+				OpenIAB.consumeProduct(c2);
 			}
 			Purchase c3 = inventory.GetPurchase(SKU_200_COINS);
 			if (c3 != null) {
-				OpenIAB.consumeProduct(inventory.GetPurchase(SKU_200_COINS));
+				OpenIAB.consumeProduct(c3);
 			}
 			Purchase c4 = inventory.GetPurchase(SKU_250_COINS);
 			if (c4 != null) {
-				OpenIAB.consumeProduct(inventory.GetPurchase(SKU_250_COINS));
+				OpenIAB.consumeProduct(c4);
 			}
 		}
 	}
