@@ -20,8 +20,7 @@ public class Lovin : MonoBehaviour
 
 	void Start(){
 		if (PlayerPrefs.GetInt("RemoveAds") == 0) {
-			CallType type1 = AccountName;
-			if (type1 == CallType.raldevik) {
+			if (AccountName == CallType.raldevik) {
 				sdkKey = "YOUR_APPLOVIN_SDK_KEY";
 			}
 			AppLovin.SetSdkKey (sdkKey);
