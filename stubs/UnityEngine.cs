@@ -19,7 +19,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public readonly Transform transform;
 		public bool activeSelf { get; private set; } = true;
-		public GameObject gameObject => this;
 
 		public GameObject (string name) {
 			this.name = name;

@@ -200,8 +200,8 @@ public class Camerasight : MonoBehaviour
 			fail.SetActive (true);
 
 			yield return new WaitForSeconds (1f);
-			GameObject granypos = GameObject.Find ("grannypos");
-			player.transform.position = granypos.transform.position;
+			GameObject grannypos = GameObject.Find ("grannypos");
+			player.transform.position = grannypos.transform.position;
 
 			yield return new WaitForSeconds (2);
 
@@ -224,7 +224,7 @@ public class Camerasight : MonoBehaviour
 				state = State.CHASE;
 			}
 			if (player.activeSelf == true) {
-				if (Vector3.Distance (transform.position, player.transform.position) <= 10 && torch.gameObject.tag == "torch") {
+				if (Vector3.Distance (transform.position, player.transform.position) <= 10 && torch.tag == "torch") {
 					GameObject lightt = GameObject.Find ("light");
 					lightt.GetComponent<Image> ().enabled = true;
 					lightt.GetComponent<Button> ().enabled = true;
