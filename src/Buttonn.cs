@@ -34,7 +34,7 @@ public class Buttonn : MonoBehaviour
 	{
 		Time.timeScale = 0.0f;
 		GameObject pausepanel = GameObject.Find ("pausepanel");
-		pausepanel.transform.localScale = new Vector3 (1, 1, 1);
+		pausepanel.transform.localScale = Vector3.one;
 
 	}
 
@@ -66,7 +66,7 @@ public class Buttonn : MonoBehaviour
 	{
 		Time.timeScale = 1.0f;
 		GameObject pausepanel = GameObject.Find ("pausepanel");
-		pausepanel.transform.localScale = new Vector3 (0, 0, 0);
+		pausepanel.transform.localScale = Vector3.zero;
 	}
 
 	public void main ()

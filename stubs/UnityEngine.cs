@@ -133,7 +133,7 @@ namespace UnityEngine
 
 	public class Transform : Component {
 		public Vector3 position;
-		public Vector3 localScale = new Vector3 (1, 1, 1);
+		public Vector3 localScale = Vector3.one;
 		Vector3 look = new Vector3 (0, 0, 1);
 		public Vector3 forward { get => look; set => look = value.normalized; }
 		public Vector3 right => new Vector3 (look.z, 0, -look.x).normalized;
@@ -145,6 +145,7 @@ namespace UnityEngine
 		public float x, y, z;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public static Vector3 zero => new Vector3 (0, 0, 0);
+		public static Vector3 one => new Vector3 (1, 1, 1);
 		public float this[int i] => i == 0 ? x : i == 1 ? y : z;
 		public float magnitude => (float)Math.Sqrt (Dot (this, this));
 		public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
@@ -218,7 +219,7 @@ namespace UnityEngine
 	}
 
 	public class Collider2D : Component {
-		public Vector3 size = new Vector3 (1, 1, 1);
+		public Vector3 size = Vector3.one;
 		public Bounds bounds => new Bounds (transform.position, size);
 	}
 
